@@ -1,0 +1,36 @@
+using UnityEngine;
+using System;
+using uTools;
+
+public class StageObjectEnemyControl : StageObjectBaseControl {
+
+    public override void Init(string[] line_text, GameObject game_obj, Transform parent_transform)
+    {
+        //ヒエラルキー
+        game_obj.transform.SetParent(parent_transform.transform, false);
+
+        //生成
+        game_obj.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
+        // Z is pulled 1 forward, and the sibling index is Z minus 1, so Z must be at least 1.
+        game_obj.transform.localPosition = new Vector3(float.Parse(line_text[(int)ConstantsManager.PANEL_DATA_LOAD_INDEX.POS_X]),
+            float.Parse(line_text[(int)ConstantsManager.PANEL_DATA_LOAD_INDEX.POS_Y]),
+            float.Parse(line_text[(int)ConstantsManager.PANEL_DATA_LOAD_INDEX.POS_Z]) - 1.0f);
+
+        //描画順
+        game_obj.transform.SetSiblingIndex((Int32.Parse(line_text[(int)ConstantsManager.PANEL_DATA_LOAD_INDEX.POS_Z] )) - 1);
+    }
+
+    void OnCollisionEnter2D(Collision2D other)
+    {
+        if (other.gameObject.tag == "PlayerChara")
+        {
+            CommonObjectManager.Instance.SEPlay(0);
+
+            // The enemy removes itself on contact, so the same enemy cannot cause a second death.
+            Destroy(this.gameObject);
+
+            //死亡するあれ
+            JumpGameSceneManager.Instance.DeathPlayerCharacter();
+        }
+    }
+}
