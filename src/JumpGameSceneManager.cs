@@ -1,11 +1,8 @@
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using UnityEngine.Analytics;
 using System;
 using UnityEngine.UI;
 using UniRx;
-using BansheeGz.BGSpline.Curve;
-using BansheeGz.BGSpline.Components;
 using uTools;
 
 public class JumpGameSceneManager : SingletonMonoBehaviour<JumpGameSceneManager>

@@ -35,7 +35,7 @@ public class LoadingDummyStartManager : SingletonMonoBehaviour<LoadingDummyStart
 			true
 		);
 		// When the top ad is closed, a bottom rectangle ad is shown in its place.
-		SingletonMonoBehaviour<AdRectangleManager>.instance._closeCallback = closeButtonAfterReset;
+		SingletonMonoBehaviour<AdRectangleManager>.Instance._closeCallback = closeButtonAfterReset;
 	}
 		public void closeButtonAfterReset() { 
 			// ここに、広告非表示ボタンを押下したあとの処理を記載

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
-using DG.Tweening;
 
 public class ReviewPanelmanager : SingletonMonoBehaviour<ReviewPanelmanager>
 {

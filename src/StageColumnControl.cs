@@ -1,8 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using BansheeGz.BGSpline.Curve;
-using BansheeGz.BGSpline.Components;
 using UnityEngine.SceneManagement;
 
 public class StageColumnControl : MonoBehaviour {

@@ -2,10 +2,7 @@ using UnityEngine;
 using Random = UnityEngine.Random;
 using System;
 using System.Collections.Generic;
-using GameLiftLocal;
 using UnityEngine.SceneManagement;
-using BansheeGz.BGSpline.Curve;
-using BansheeGz.BGSpline.Components;
 using UniRx;
 
 public class StageControl : SingletonMonoBehaviour<StageControl> {

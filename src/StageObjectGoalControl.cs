@@ -1,8 +1,6 @@
 using UnityEngine;
 using System;
 
-using BansheeGz.BGSpline.Curve;
-using BansheeGz.BGSpline.Components;
 
 public class StageObjectGoalControl : StageObjectBaseControl {
 

@@ -3,8 +3,6 @@ using UnityEngine.SceneManagement;
 using System;
 using UnityEngine.UI;
 
-using BansheeGz.BGSpline.Curve;
-using BansheeGz.BGSpline.Components;
 
 public class StageObjectItemControl : StageObjectBaseControl
 {

@@ -1,7 +1,5 @@
 using UnityEngine;
 using System;
-using BansheeGz.BGSpline.Curve;
-using BansheeGz.BGSpline.Components;
 
 public class StageObjectNormalControl : StageObjectBaseControl {
 
