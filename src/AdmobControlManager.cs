@@ -74,7 +74,7 @@ public class AdmobControlManager : MonoBehaviour
         {
             if (randomCharaIndex == number)
             {
-                chara.SetActive(false);
+                chara.SetActive(true);
             }
             else
             {

@@ -56,13 +56,12 @@ public class ClearPanelManager : SingletonMonoBehaviour<ClearPanelManager> {
 			SingletonMonoBehaviour<CommonObjectManager>.Instance.ShowInterstitial(SingletonMonoBehaviour<AdInterstitialManager>.Instance.movieErrorId);
 		}
 
-		// Both branches hide the character, so every entry ends up inactive whichever index is
-		// drawn.
+		// The drawn character is shown and the others are hidden.
 		int _chara_num = Random.Range(0,_charaList.Count);
 		int _chara_count = 0;
 		foreach(GameObject _chara in _charaList){
 			if(_chara_num == _chara_count){
-				_chara.SetActive(false);
+				_chara.SetActive(true);
 			}
 			else{
 				_chara.SetActive(false);
@@ -160,7 +159,7 @@ public class ClearPanelManager : SingletonMonoBehaviour<ClearPanelManager> {
 		else{
 			// When no rewarded video can be shown, an interstitial plays and the doubling is
 			// granted anyway.
-			SingletonMonoBehaviour<CommonObjectManager>.Instance.ShowInterstitial("YOUR_INTERSTITIAL_AD_UNIT_ID");
+			SingletonMonoBehaviour<CommonObjectManager>.Instance.ShowInterstitial(SingletonMonoBehaviour<AdInterstitialManager>.Instance.movieErrorId);
 			RewardDoublePointCallback();
 		}
 

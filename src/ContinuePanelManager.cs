@@ -22,7 +22,7 @@ public class ContinuePanelManager : SingletonMonoBehaviour<ContinuePanelManager>
 		int _chara_count = 0;
 		foreach(GameObject _chara in _charaList){
 			if(_chara_num == _chara_count){
-				_chara.SetActive(false);
+				_chara.SetActive(true);
 			}
 			else{
 				_chara.SetActive(false);
