@@ -87,7 +87,7 @@ public static class Views {
 	/// <summary>非表示のパネル: 文とボタン1つ.</summary>
 	static GameObject TextPanel(string name, GameObject parent, string text, string method, Component target){
 		var panel = Hidden(Make(name, parent));
-		Label("Text", panel, text);
+		Label(name.Replace("Panel", "Text"), panel, text);
 		Button(method, panel, target);
 		return panel;
 	}
@@ -240,7 +240,11 @@ public static class Views {
 			return go;
 		}) });
 		Set(column, "_enemyCreatePrefabList", new List<GameObject> { Engine.Prefab(() => Solid("Enemy", typeof(StageObjectEnemyControl), 60f, 60f)) });
-		Set(column, "_labelCreatePrefabList", new List<GameObject> { Engine.Prefab(() => Make("RestartLabel", null, typeof(Text), typeof(StageObjectNormalControl))) });
+		Set(column, "_labelCreatePrefabList", new List<GameObject> { Engine.Prefab(() => {
+			var label = Label("RestartLabel", null, "RESTART");
+			label.AddComponent<StageObjectNormalControl>();
+			return label;
+		}) });
 		return root;
 	}
 
