@@ -81,8 +81,8 @@ public static class ConstantsManager {
 	public static readonly string[] CREATE_RANDOM_EARTH_OBJECT_DATA = {
 		"",
 		"0,0,0,0,0,1",
-		"0,0,0,0,-50,1",
-		"0,0,1,0,-50,1,0,100,1,1,0",
+		"0,0,1,0,0,1,40,0,1,1,0",
+		"0,0,0,0,0,1",
 	};
 	/// <summary>エンドレスモードのアイテム(高さはランダム).</summary>
 	public static readonly string[] CREATE_ITEM_OBJECT_DATA = { "0,1,0,0,300,2" };
