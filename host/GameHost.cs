@@ -48,7 +48,8 @@ public static class GameHost {
 		string line;
 		while ((line = Console.ReadLine()) != null && line.Trim() != "quit") {
 			Console.WriteLine("> " + line.Trim());
-			Console.Write(Run(line) is var said && said.Length > 0 && !said.EndsWith("\n") ? said + "\n" : said);
+			string said = Run(line);
+			if (said.Length > 0) Console.WriteLine(said.TrimEnd('\n'));
 		}
 		PlayerPrefs.Save();
 	}
