@@ -32,6 +32,19 @@ public abstract class GameTest : IDisposable {
 
 	public void Dispose() { File.Delete(_prefs); }
 
+	/// <summary>The app quits (prefs saved) and starts again on the same prefs file.</summary>
+	protected void Restart() {
+		PlayerPrefs.Save();
+		SetStatic(typeof(TitleSceneManager), "_initialize", false);
+		GameHost.Start(_prefs);
+	}
+
+	/// <summary>Opens JumpGame on a stage straight away (next frame), as the stage panel's start does.</summary>
+	protected static void OpenStage(int stage) {
+		JumpGameSceneManager._selectStage = stage;
+		UnityEngine.SceneManagement.SceneManager.LoadScene("JumpGame");
+	}
+
 	protected static void SetStatic(Type type, string field, object value) {
 		type.GetField(field, BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public).SetValue(null, value);
 	}

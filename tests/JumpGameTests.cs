@@ -21,8 +21,7 @@ public class JumpGameTests : GameTest {
 	}
 
 	static void Play(int stage) {
-		JumpGameSceneManager._selectStage = stage;
-		SceneManager.LoadScene("JumpGame");
+		OpenStage(stage);
 		Run("wait 0.0167");
 		if (stage == 0) Run("click HideHelpPanel");
 	}

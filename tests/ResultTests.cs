@@ -25,8 +25,7 @@ public class ResultTests : GameTest {
 	static string DieOnStage1() { return Play(1) + Run("wait 14"); }
 
 	static void Open(int stage) {
-		JumpGameSceneManager._selectStage = stage;
-		SceneManager.LoadScene("JumpGame");
+		OpenStage(stage);
 		Run("wait 0.1");
 	}
 

@@ -10,13 +10,6 @@ using Xunit;
 public class TitleStageSelectTests : GameTest {
 	const string Cunning = "YOUR_ADMOB_STAGE_START_CUNNING_AD_UNIT_ID", StageStart = "YOUR_ADMOB_STAGE_START_AD_UNIT_ID";
 
-	/// <summary>The app quits (prefs saved) and starts again on the same prefs file.</summary>
-	void Restart() {
-		PlayerPrefs.Save();
-		SetStatic(typeof(TitleSceneManager), "_initialize", false);
-		GameHost.Start((string)typeof(GameTest).GetField("_prefs", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(this));
-	}
-
 	static int Count(string text, string part) { return text.Split(part).Length - 1; }
 
 	static int Loaded(object manager) {
