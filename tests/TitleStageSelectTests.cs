@@ -69,9 +69,10 @@ public class TitleStageSelectTests : GameTest {
 	[Fact]
 	public void T2_BackOnTheTitleTheRectangleShowsAfterHalfASecondUnlessLeft() {
 		Assert.DoesNotContain("[ad] rectangle", Run("wait 1"));
-		Run("click OnStageSelectButton", "wait 0.1", "click OnTopButton");
+		Run("click OnStageSelectButton", "wait 0.1", "click OnTopButton", "wait 0.1", "click OnStageSelectButton", "wait 0.1", "click OnTopButton");
 		Assert.DoesNotContain("[ad] rectangle", Run("wait 0.4"));
 		Assert.Contains("[ad] rectangle YOUR_ADMOB_TITLE_TRANSITION_AD_UNIT_ID at 30,295", Run("wait 0.2"));
+		Assert.DoesNotContain("[ad] rectangle", Run("wait 1"));
 		Assert.Contains("RectangleBackgroundPanel", Show());
 		Assert.Contains("RectangleAdjustPanelDown", Show());
 		Run("click HiddenRectangle", "click OnStageSelectButton", "wait 0.1", "click OnTopButton", "wait 0.2");
@@ -86,6 +87,7 @@ public class TitleStageSelectTests : GameTest {
 		Assert.DoesNotContain("SoundOff (off)", Show());
 		Assert.DoesNotContain("[sound]", Run("click OnHelpOpenButton"));
 		Restart();
+		Assert.DoesNotContain(Engine.Printed, line => line.StartsWith("[sound]"));
 		Assert.Contains("OnSoundOnOff (off)", Show());
 		Assert.DoesNotContain("[sound]", Run("click OnHelpOpenButton"));
 		Run("click OnHelpCloseButton", "click OnSoundOnOff");

@@ -138,8 +138,10 @@ namespace UnityEngine {
 	public class AudioSource : Behaviour {
 		public AudioClip clip;
 		public bool mute;
+		/// <summary>Heard at the end of the frame, unless the source is muted by then.</summary>
 		public void Play() {
-			if (!mute && clip != null) Engine.Print("[sound] " + clip.name);
+			var played = clip;
+			if (played != null) Engine.Schedule(0, 0, () => { if (!mute) Engine.Print("[sound] " + played.name); });
 		}
 	}
 }
