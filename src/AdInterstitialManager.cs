@@ -94,7 +94,8 @@ public class AdInterstitialManager : SingletonMonoBehaviour<AdInterstitialManage
     }
 
     /// <summary>
-    /// Nothing happens on a failed load. An ad is only recreated after a close or leave event.
+    /// Nothing happens on a failed load here. ShowWaitTime loads that ad again when it is asked to
+    /// show it, and a close or leave event recreates a shown one.
     /// </summary>
     private void HandleFailedToLoad(object sender, System.EventArgs args)
     {
@@ -120,11 +121,19 @@ public class AdInterstitialManager : SingletonMonoBehaviour<AdInterstitialManage
 
         if(_currentShowID == movieErrorId)
         {
+            if(!_InterstitialMovieError.IsLoaded())
+            {
+                RequestInterstitial();
+            }
             _InterstitialMovieError.Show();
         }
 
         if(_currentShowID == countshowId)
         {
+            if(!_InterstitialCountShow.IsLoaded())
+            {
+                RequestInterstitial();
+            }
             _InterstitialCountShow.Show();
         }
     }

@@ -244,11 +244,13 @@ public class AdRectangleManager : SingletonMonoBehaviour<AdRectangleManager>
         _rectangleBackgroundAdjustPanelDownObject.SetActive(false);
         _currentID = string.Empty;
 
-        // The callback is cleared after one call, so it never fires twice for one show.
+        // The callback is cleared before its call, so it never fires twice for one show, and one
+        // that it sets for the next ad is kept.
         if (_closeCallback != null)
         {
-            _closeCallback();
+            closeButtonCallback callback = _closeCallback;
             _closeCallback = null;
+            callback();
         }
     }
 
@@ -399,16 +401,15 @@ public class AdRectangleManager : SingletonMonoBehaviour<AdRectangleManager>
 
     private int NativeSizeToUnitySize(int size)
     {
-        // The scale factor is truncated to an int before multiplying, so a factor such as 2.625
-        // acts as 2.
-        return size * (int)NativeInfoHelper.GetScaleFactor();
+        // The whole scale factor is used, so a factor such as 2.625 is not cut to 2; the result is
+        // truncated to whole pixels.
+        return (int)(size * NativeInfoHelper.GetScaleFactor());
     }
 
     private int UnitySizeToNativeSize(int size)
     {
-        // Integer division truncates, so odd pixel values lose their remainder. With scale 2, 91
-        // px becomes 45.
-        return size / (int)NativeInfoHelper.GetScaleFactor();
+        // The result is truncated to whole native units. With scale 2, 91 px becomes 45.
+        return (int)(size / NativeInfoHelper.GetScaleFactor());
     }
 
     private void OnDestroy()

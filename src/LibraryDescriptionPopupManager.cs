@@ -86,7 +86,9 @@ public class LibraryDescriptionPopupManager : MonoBehaviour
 		).Subscribe(_ => {
 			FootStepAction();
 		}).AddTo(_tapReactionObject);
-		// After one second the holder is destroyed and the first image is left showing.
+		// After one second the holder is destroyed and the first image is left showing. A stop
+		// pending from an earlier tap is cancelled, so it can't cut this one short.
+		CancelInvoke("ReactionStop");
 		Invoke("ReactionStop",1f);
 	}
 	

@@ -245,7 +245,9 @@ public class StageControl : SingletonMonoBehaviour<StageControl> {
         //empty = ""
         if (String.IsNullOrEmpty(ConstantsManager.CREATE_RANDOM_EARTH_OBJECT_DATA[rand]))
         {
-            // An empty pattern spawns no column, so it adds no item or enemy.
+            // An empty pattern spawns no column, so it adds no item or enemy; the tick still counts
+            // for the restart offset.
+            _deltaCheckTime = 0.0f;
             return;
         }
 

@@ -26,6 +26,8 @@ public abstract class GameTest : IDisposable {
 		JumpGameSceneManager._selectStage = 0;
 		ContinuePanelManager._rewardRestartCount = 0;
 		RewardBasedVideoAd.Unavailable = false;
+		InterstitialAd.Unavailable = false;
+		Screen.dpi = 480f;
 		UnityEngine.Random.InitState(7);
 		GameHost.Start(_prefs);
 	}

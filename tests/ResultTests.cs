@@ -176,10 +176,15 @@ public class ResultTests : GameTest {
 			rect.Hide();
 		}
 		Assert.Equal(5, calls);
+		Screen.dpi = 420f; // scale 2.625: centred, 20 above the bottom of a 411 x 731 screen
+		Assert.Contains("[ad] rectangle " + Fail + " at 55,461", Do(() => rect.Reset(Fail, AdPosition.Bottom)));
 	}
 
 	[Fact]
-	public void A3_InterstitialShownOnAskAndReloadedAfterClose() {
+	public void A3_InterstitialShownOnAskAndReloadedAfterCloseOrFailedLoad() {
+		InterstitialAd.Unavailable = true; // both fail to load at start; then the network is back
+		Restart();
+		InterstitialAd.Unavailable = false;
 		var ads = CommonObjectManager.Instance;
 		foreach (string id in new[] { AdInterstitialManager.Instance.movieErrorId, AdInterstitialManager.Instance.countshowId }) {
 			Assert.Contains("[ad] interstitial " + id, Do(() => ads.ShowInterstitial(id)));

@@ -1,6 +1,6 @@
-// Stand-in for the Google Mobile Ads SDK (ad service, not rebuilt): loads always succeed, a shown ad
-// is printed as "[ad] kind unit-id at x,y", and a shown interstitial or video is watched to the end
-// on a later frame. Not the SDK's code.
+// Stand-in for the Google Mobile Ads SDK (ad service, not rebuilt): loads succeed unless a test
+// says none can, a shown ad is printed as "[ad] kind unit-id at x,y", and a shown interstitial or
+// video is watched to the end on a later frame. Not the SDK's code.
 using System;
 using UnityEngine;
 
@@ -70,8 +70,13 @@ namespace GoogleMobileAds.Api {
 		public event EventHandler<EventArgs> OnAdClosed;
 		public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
 		public event EventHandler<EventArgs> OnAdLeavingApplication;
+		/// <summary>Set by tests only: no interstitial can be loaded.</summary>
+		public static bool Unavailable;
 		public InterstitialAd(string adUnitId) : base(adUnitId) {}
-		public void LoadAd(AdRequest request) { loaded = true; }
+		public void LoadAd(AdRequest request) {
+			if (Unavailable) OnAdFailedToLoad?.Invoke(this, new AdFailedToLoadEventArgs { Message = "no fill" });
+			else loaded = true;
+		}
 		protected override string Kind { get { return "interstitial"; } }
 		protected override string Where { get { return "0,0"; } }
 		protected override void Watched() {

@@ -87,8 +87,9 @@ namespace UnityEngine {
 	public class MonoBehaviour : Behaviour {
 		internal bool awoken, started;
 		public void Invoke(string methodName, float time) {
-			Engine.Schedule(time, 0f, () => Engine.Send(this, methodName), this);
+			Engine.Schedule(time, 0f, () => Engine.Send(this, methodName), this, methodName);
 		}
+		public void CancelInvoke(string methodName) { Engine.Cancel(this, methodName); }
 	}
 
 	/// <summary>Position = parent position + parent scale × localPosition; rotation is kept, not applied.</summary>

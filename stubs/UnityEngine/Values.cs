@@ -72,7 +72,7 @@ namespace UnityEngine {
 		public static bool fullScreen;
 		public static int width { get { return 1080; } }
 		public static int height { get { return 1920; } }
-		public static float dpi { get { return 480f; } }
+		public static float dpi = 480f;
 	}
 
 	public static class Application {
