@@ -138,9 +138,7 @@ public class ClearPanelManager : SingletonMonoBehaviour<ClearPanelManager> {
 	/// </summary>
 	public void OnTwitterButton(){
 
-		string tweetText = string.Empty;
-		
-		tweetText = ConstantsManager.TWEET_STAGE_CLEAR_MESSAGE[Random.RandomRange(0,ConstantsManager.TWEET_STAGE_CLEAR_MESSAGE.Length)];
+		string tweetText = ConstantsManager.TWEET_STAGE_CLEAR_MESSAGE[Random.RandomRange(0,ConstantsManager.TWEET_STAGE_CLEAR_MESSAGE.Length)];
 		
 		SingletonMonoBehaviour<CommonObjectManager>.Instance.SEPlay(0);
 		SingletonMonoBehaviour<CommonObjectManager>.Instance.OnTwitterButton(tweetText);

@@ -98,9 +98,7 @@ public class FailedPanelManager : SingletonMonoBehaviour<FailedPanelManager> {
 	/// </summary>
 	public void OnTwitterButton(){
 		
-		string tweetText = string.Empty;
-		
-		tweetText = ConstantsManager.TWEET_STAGE_FAILED_MESSAGE[Random.RandomRange(0,ConstantsManager.TWEET_STAGE_FAILED_MESSAGE.Length)];
+		string tweetText = ConstantsManager.TWEET_STAGE_FAILED_MESSAGE[Random.RandomRange(0,ConstantsManager.TWEET_STAGE_FAILED_MESSAGE.Length)];
 		
 		SingletonMonoBehaviour<CommonObjectManager>.Instance.SEPlay(0);
 		SingletonMonoBehaviour<CommonObjectManager>.Instance.OnTwitterButton(tweetText);

@@ -321,7 +321,6 @@ public class JumpGameSceneManager : SingletonMonoBehaviour<JumpGameSceneManager>
             // the pending OpenContinuePanel before it fires.
             _ContinueFakeWaitObject = new GameObject("continueFakeObject");
 
-            System.IDisposable wait =
             Observable
             .Timer(TimeSpan.FromSeconds(0.5))
             .Subscribe(_ =>

@@ -13,11 +13,8 @@ public class ReviewPanelmanager : SingletonMonoBehaviour<ReviewPanelmanager>
 
     public void OpenReview()
     {
-        string line = string.Empty;
-
         // Opens the store page for the review; the scene change happens only through CancelReview.
-        line = "https://play.google.com/store/apps/details?id=YOUR_APP_ID";
-        Application.OpenURL(line);
+        Application.OpenURL("https://play.google.com/store/apps/details?id=YOUR_APP_ID");
     }
 
     public void CancelReview()

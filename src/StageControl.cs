@@ -61,7 +61,6 @@ public class StageControl : SingletonMonoBehaviour<StageControl> {
         _repearCreateCheckObject = new GameObject("CheckCreateRepeat");
         _repearCreateCheckObject.transform.SetParent(this.transform, false);
 
-        System.IDisposable check =
         Observable
         .Timer(TimeSpan.FromSeconds(Last), TimeSpan.FromSeconds(timer))
         .Subscribe(_ =>
@@ -188,7 +187,7 @@ public class StageControl : SingletonMonoBehaviour<StageControl> {
         // columns appear at 10 widths.
         for (int a = 0; a < 10; a++)
         {
-            GameObject child = (GameObject)Instantiate(_PanelPrefab);
+            GameObject child = Instantiate(_PanelPrefab);
             child.transform.SetParent(_PanelContents.transform, false);
 
             List<string[]> addData = new List<string[]>();
@@ -204,7 +203,7 @@ public class StageControl : SingletonMonoBehaviour<StageControl> {
     {
         if (_stageDataList.ContainsKey(_lineCurrentCount))
         {
-            GameObject child = (GameObject)Instantiate(_PanelPrefab);
+            GameObject child = Instantiate(_PanelPrefab);
             child.transform.SetParent(_PanelContents.transform, false);
 
             child.GetComponent<StageColumnControl>().Init(_stageDataList[_lineCurrentCount]);
@@ -274,7 +273,7 @@ public class StageControl : SingletonMonoBehaviour<StageControl> {
             }
         }
 
-        GameObject child = (GameObject)Instantiate(_PanelPrefab);
+        GameObject child = Instantiate(_PanelPrefab);
         child.transform.SetParent(_PanelContents.transform, false);
         child.GetComponent<StageColumnControl>().Init(addData);
         child.transform.localPosition = new Vector3(10 * child.GetComponent<RectTransform>().sizeDelta.x, 0.0f, 0.0f);
@@ -286,7 +285,7 @@ public class StageControl : SingletonMonoBehaviour<StageControl> {
     public float GetStageCurrentRate()
     {
         //終わったらボタンとか出てくるように割合できうぃ
-        float rate = (float)_lineCurrentCount / (float)(_lineMaxCount + 10);
+        float rate = (float)_lineCurrentCount / (_lineMaxCount + 10);
 
         if(rate > 1.0f)
         {
@@ -301,7 +300,7 @@ public class StageControl : SingletonMonoBehaviour<StageControl> {
     {
         // The count of lines spawned so far is saved per stage and read by LoadDataCSV to place
         // the restart label.
-        PlayerPrefs.SetFloat("stage_last_death_prefs" + JumpGameSceneManager._selectStage.ToString(), (float)_lineCurrentCount);
+        PlayerPrefs.SetFloat("stage_last_death_prefs" + JumpGameSceneManager._selectStage.ToString(), _lineCurrentCount);
     }
 
     public void PanelPositionUpdate(float movex)

@@ -54,7 +54,7 @@ public class TitleSceneManager : SingletonMonoBehaviour<TitleSceneManager> {
 			//fireBase初期化
 			_firebase.GetComponent<FireBasePushInitializer>().Init();
 			//必要なプレファブを生成
-			var commonObj = Instantiate(Resources.Load("Prefab/CommonObjectManager") as GameObject);
+			Instantiate(Resources.Load("Prefab/CommonObjectManager") as GameObject);
 
 			//先頭キャラのIDセット。
 			PlayerPrefs.SetInt("chara_stock_id_prefs0",1);
