@@ -79,14 +79,13 @@ public class ClearPanelManager : SingletonMonoBehaviour<ClearPanelManager> {
 
 		_getPoint = _spValue;
 
-		// Marks the next stage as selectable (1) only if it was still locked (0), so an already
-		// cleared next stage keeps its 2.
-		if(PlayerPrefs.GetInt("stage_select_can_prefs" + (JumpGameSceneManager._selectStage + 1).ToString(),0) == 0){
-			PlayerPrefs.SetInt("stage_select_can_prefs" + (JumpGameSceneManager._selectStage + 1).ToString(),1);
+		// Marks the next stage as playable only if it was still locked, so an already cleared next
+		// stage stays cleared.
+		if(PlayerPrefs.GetInt("stage_select_can_prefs" + (JumpGameSceneManager._selectStage + 1).ToString(),(int)ConstantsManager.STAGE_SELECT_CAN_INDEX.DEFAULT) == (int)ConstantsManager.STAGE_SELECT_CAN_INDEX.FALSE){
+			PlayerPrefs.SetInt("stage_select_can_prefs" + (JumpGameSceneManager._selectStage + 1).ToString(),(int)ConstantsManager.STAGE_SELECT_CAN_INDEX.PLAYABLE);
 		}
 
-		// 2 marks the current stage as cleared.
-		PlayerPrefs.SetInt("stage_select_can_prefs" + JumpGameSceneManager._selectStage.ToString(),2);
+		PlayerPrefs.SetInt("stage_select_can_prefs" + JumpGameSceneManager._selectStage.ToString(),(int)ConstantsManager.STAGE_SELECT_CAN_INDEX.CLEARED_COMPLETE);
 		SingletonMonoBehaviour<JumpGameSceneManager>.Instance.GetUseCharacter().SetActive(false);
 
 		if(!JumpGameSceneManager._endlessMode){

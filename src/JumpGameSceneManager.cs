@@ -156,8 +156,7 @@ public class JumpGameSceneManager : SingletonMonoBehaviour<JumpGameSceneManager>
         {
             _messageTime = 0.0f;
             _characterMessageObject.SetActive(true);
-            // The index range is 0 to 13, so RUN_MESSAGE needs at least 14 entries.
-            int sel = UnityEngine.Random.Range(0, 14);
+            int sel = UnityEngine.Random.Range(0, ConstantsManager.RUN_MESSAGE.Length);
             _characterMessageObjectText.GetComponent<Text>().text = ConstantsManager.RUN_MESSAGE[sel];
             Invoke("CloseCharactermessage", 1f);
         }

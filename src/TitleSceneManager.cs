@@ -62,9 +62,9 @@ public class TitleSceneManager : SingletonMonoBehaviour<TitleSceneManager> {
 			PlayerPrefs.Save();
 
 			//ステージセレクト、課題が書き変わる条件解放
-			if(PlayerPrefs.GetInt("stage_select_can_prefs0",0) == 0){
-				// Only a stored 0 or a missing key is raised to 1. Any other stored value is kept.
-				PlayerPrefs.SetInt("stage_select_can_prefs0",1);
+			if(PlayerPrefs.GetInt("stage_select_can_prefs0",(int)ConstantsManager.STAGE_SELECT_CAN_INDEX.DEFAULT) == (int)ConstantsManager.STAGE_SELECT_CAN_INDEX.FALSE){
+				// Only a locked or missing entry is made playable. Any other stored value is kept.
+				PlayerPrefs.SetInt("stage_select_can_prefs0",(int)ConstantsManager.STAGE_SELECT_CAN_INDEX.PLAYABLE);
 			}
 
 			// These display settings and the BGM start are applied once per app run, not on each
